@@ -23,11 +23,11 @@ namespace TwitterFollowers
 
 				switch (status)
 				{
-				case OrderStatus.Delivered:
+				case OrderStatus.Completed:
 						return Color.Green;
 				case OrderStatus.Failed:
 						return Color.Red;
-				case OrderStatus.OrderCreated:
+				case OrderStatus.Pending:
 						return Color.Gray;
 				}
 			}

@@ -21,7 +21,7 @@ namespace TwitterFollowers
 {
 	public class WebClient
 	{
-        const string SERVICE_URL = "https://api-backend.example/";
+        readonly string SERVICE_URL = Environment.GetEnvironmentVariable("SERVICE_URL") ?? "https://api-backend.example/";
 
 		HttpClient webClient = new HttpClient();
         OS OS;
@@ -33,7 +33,7 @@ namespace TwitterFollowers
 			webClient.DefaultRequestHeaders.Add("accept", "application/json");
             // Device.OnPlatform picks one of the three OS values according to the running
             // platform, and that value is formatted into several endpoint paths.
-            OS = Device.OnPlatform<OS>(OS.Android, OS.Phone, OS.Windows);
+            OS = Device.OnPlatform<OS>(OS.iOS, OS.Android, OS.WP);
             deviceInfo = DependencyService.Get<IDeviceInfoService>();
 		}
 

@@ -217,7 +217,7 @@ namespace TwitterFollowers.Pages
                                 {"Link", alert.Link }
 
                             };
-                            if (alert.LinkType == DTO.Enums.LinkType.Install)
+                            if (alert.LinkType == DTO.Enums.LinkType.AppDownload)
                             {
                                 actionText = "Download Now!";
                                 // DisplayAlert returns true only for the accept button, so the
@@ -227,7 +227,7 @@ namespace TwitterFollowers.Pages
                                     device.GotoApp(alert.Link);
                                 }
                             }
-                            else if (alert.LinkType == DTO.Enums.LinkType.Reveiw)
+                            else if (alert.LinkType == DTO.Enums.LinkType.RateUs)
                             {
                                 actionText = "Rate Us!";
                                 if (await DisplayAlert(title, message, actionText, cancel))

@@ -5,7 +5,6 @@
  * ConfirmViewModel does) or nothing loads.
  */
 using Xamarin.Forms;
-using TwitterFollowers.Pages.Base;
 using TwitterFollowers.ViewModels;
 using TwitterFollowers.Shared.Views;
 
@@ -15,7 +14,7 @@ namespace TwitterFollowers.Pages
     {
         public OrderPage()
         {
-            SetBinding(Page.IsBusyProperty, "IsBusy");
+            this.SetBinding(Page.IsBusyProperty, "IsBusy");
 
             var productsListView = new ListView
             {

@@ -21,6 +21,8 @@ namespace TwitterFollowers.Pages
 		    listView.ItemTemplate = new DataTemplate(typeof(OrderViewCell));
 		    listView.SetBinding(ListView.ItemsSourceProperty, new Binding(nameof(OrdersStatusViewModel.Orders)));
 		    listView.SetBinding(ListView.RefreshCommandProperty, new Binding(nameof(OrdersStatusViewModel.Refresh)));
+		    // TwoWay, so a tap on a row writes the chosen order back to SelectedOrder, as OrderPage does.
+		    listView.SetBinding(ListView.SelectedItemProperty, nameof(OrdersStatusViewModel.SelectedOrder), BindingMode.TwoWay);
 		    // Two-way, so a pull gesture sets the view model's flag, and the view model setting it
 		    // back to false hides the spinner.
 		    listView.SetBinding(ListView.IsRefreshingProperty, new Binding(nameof(OrdersStatusViewModel.IsRefreshing), BindingMode.TwoWay));

@@ -6,7 +6,6 @@
  * root page.
  */
 using TwitterFollowers.Pages;
-using TwitterFollowers.Pages.Base;
 using TwitterFollowers.Shared.Services;
 using System;
 using System.Windows.Input;
@@ -119,7 +118,7 @@ namespace TwitterFollowers.ViewModels
             get
             {
                 // Each read of Confirm builds a new Command.
-                return new Command(async delegate
+                return new Command(async () =>
                 {
                     var settingsService = DependencyService.Get<ISettingsService>();
                     // Saved before the user chooses, so the name stays remembered even if the
@@ -134,7 +133,7 @@ namespace TwitterFollowers.ViewModels
                         var page = new OrderPage();
                         // OrderPage loads its products from this context when it appears, so it
                         // must be set before the push.
-                        page.BindingContext = new OrderViewModel(Provider.Instagram)
+                        page.BindingContext = new OrderViewModel(Provider.InstagramFollowers)
                         {
                             Username = this.Username
                         };
@@ -155,7 +154,7 @@ namespace TwitterFollowers.ViewModels
         {
             get
             {
-                return new Command(async delegate
+                return new Command(async () =>
                 {                    
                     // Returns to the first page on the App's navigation stack without clearing the
                     // remembered username.

@@ -75,7 +75,7 @@ namespace TwitterFollowers.ViewModels
             get
             {
                 // Each read of Login builds a new Command.
-                return new Command(async delegate
+                return new Command(async () =>
                 {
                     IsBusy = true;
                     try
@@ -92,7 +92,7 @@ namespace TwitterFollowers.ViewModels
                         // The provider is fixed to Instagram. Info1Int becomes Posts, Info2Int
                         // Followers and Info3Int Following, e.g. an Info2Int of 1500 shows as
                         // "1500".
-                        var info = await App.WebClient.GetInfo(Provider.Instagram, Username);
+                        var info = await App.WebClient.GetInfo(Provider.InstagramFollowers, Username);
                         // Stored app-wide before the confirm page is pushed.
                         App.CurrentUser = info;
                         var page = new ConfirmPage();

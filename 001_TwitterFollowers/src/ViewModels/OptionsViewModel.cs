@@ -27,7 +27,7 @@ namespace TwitterFollowers.ViewModels
             body.AppendLine("-----------------------------------------");
             body.AppendLine("* Do not remove this data *");
             body.AppendLine($"UID: {devInfo.DeviceId}");
-            body.AppendLine($"OS: {Device.OnPlatform<OS>(OS.Android, OS.IOS, OS.WP).ToString()}");
+            body.AppendLine($"OS: {Device.OnPlatform<OS>(OS.iOS, OS.Android, OS.WP).ToString()}");
             body.AppendLine($"App: {devInfo.PackageName} ({devInfo.AppVersion})");
             body.AppendLine("-----------------------------------------");
 
@@ -47,7 +47,7 @@ namespace TwitterFollowers.ViewModels
         {
             // A market URI with this app's package name opens its listing in the store app,
             // launched from the Forms context.
-            Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + Forms.Context.PackageName));
+            Intent intent = new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("market://details?id=" + Forms.Context.PackageName));
             intent.AddFlags(ActivityFlags.NoHistory | ActivityFlags.ClearWhenTaskReset | ActivityFlags.MultipleTask);
 			Forms.Context.StartActivity(intent);
 		});

@@ -14,7 +14,6 @@ using System.Windows.Input;
 using TwitterFollowers.DTO.Enums;
 using TwitterFollowers.DTO.Requests;
 using TwitterFollowers.DTO.Responses;
-using TwitterFollowers.DTO.Services;
 using TwitterFollowers.Shared.Models;
 using TwitterFollowers.Shared.Services;
 using Xamarin.Forms;
@@ -41,7 +40,7 @@ namespace TwitterFollowers.ViewModels
             infoService = DependencyService.Get<IDeviceInfoService>();
             client = App.WebClient;
             this.Products = new ObservableCollection<ProductResponse>();
-            this.PaymentMethod = PaymentMethod.IAP;
+            this.PaymentMethod = PaymentMethod.InApp;
             this.Provider = provider;
         }
 
@@ -159,7 +158,7 @@ namespace TwitterFollowers.ViewModels
                             nativePayment = await iapService.Purchase(new NativePurchaseRequest()
                             {
                                 DeviceId = infoService.DeviceId,
-                                PaymentMethod = PaymentMethod.IAP,
+                                PaymentMethod = PaymentMethod.InApp,
                                 ProductSKU = product.SKU,
                                 UsernameOrId = Username,
                                 Provider = this.Provider

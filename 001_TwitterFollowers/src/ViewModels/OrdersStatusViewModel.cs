@@ -154,7 +154,7 @@ namespace TwitterFollowers.ViewModels
 				    emailText.AppendLine("UID: " + deviceInfo.DeviceId);
 				    emailText.AppendLine("Order ID: " + value.OrderId);
 				    emailText.AppendLine("Order Status: " + value.Status);
-				    emailText.AppendLine("OS: " + Device.OnPlatform(OS.iOS, OS.Android, OS.WinPhone));
+				    emailText.AppendLine("OS: " + Device.OnPlatform(OS.iOS, OS.Android, OS.WP));
 				    emailText.AppendLine("App: " + deviceInfo.PackageName + " (" + deviceInfo.AppVersion + ")");
 				    emailText.AppendLine("-----------------------------------------");
                     emailText.AppendLine();

@@ -33,7 +33,7 @@ namespace TwitterFollowers.ViewModels
 
                         var orderPage = new OrderPage();
                         orderPage.BindingContext =
-                            new OrderViewModel(Provider.Instagram)
+                            new OrderViewModel(Provider.InstagramLikes)
                             {
                                 Username = media.Code
                             };

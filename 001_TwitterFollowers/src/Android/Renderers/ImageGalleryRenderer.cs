@@ -16,6 +16,7 @@ using TwitterFollowers.DTO.Responses;
 using System.Collections.ObjectModel;
 using TwitterFollowers.Android.ListAdapters;
 
+[assembly: ExportRenderer(typeof(ImageGallery), typeof(TwitterFollowers.Android.Renderers.ImageGalleryRenderer))]
 namespace TwitterFollowers.Android.Renderers
 {
     public class ImageGalleryRenderer : ViewRenderer<ImageGallery, GridView>

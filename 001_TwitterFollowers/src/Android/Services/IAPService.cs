@@ -19,6 +19,7 @@ using Xamarin.Forms;
 using Xamarin.InAppBilling;
 using TwitterFollowers.Shared.Services;
 
+[assembly: Dependency(typeof(TwitterFollowers.Android.Services.IAPService))]
 namespace TwitterFollowers.Android.Services
 {
     public class IAPService : IIAPService

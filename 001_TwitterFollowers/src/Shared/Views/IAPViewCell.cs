@@ -4,7 +4,6 @@
  * padded ContentView whose background colour is derived from the same FormattedPrice value.
  * Everything is bound in the constructor, so each cell only needs its BindingContext set.
  */
-using FFImageLoading.Transformations;
 using TwitterFollowers.DTO.Responses;
 using Xamarin.Forms;
 

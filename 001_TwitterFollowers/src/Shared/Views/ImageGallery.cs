@@ -4,6 +4,7 @@
  * Likes default and OneWay binding. Each setter skips a write of an equal value before it stores
  * the value and notifies.
  */
+using System.Collections;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -52,6 +53,25 @@ namespace TwitterFollowers.Shared.Views
 
 				SetValue(LoadMoreCommandProperty, value);
 				OnPropertyChanged("LoadMoreCommand");
+			}
+		}
+
+		public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource",
+										typeof(IEnumerable),
+										typeof(ImageGallery),
+										null,
+										BindingMode.OneWay);
+
+		public IEnumerable ItemsSource
+		{
+			get { return (IEnumerable)GetValue(ItemsSourceProperty); }
+			set
+			{
+				if (ItemsSource == value)
+					return;
+
+				SetValue(ItemsSourceProperty, value);
+				OnPropertyChanged("ItemsSource");
 			}
 		}
 

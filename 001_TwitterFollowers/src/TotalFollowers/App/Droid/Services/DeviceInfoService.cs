@@ -13,6 +13,7 @@ using Android.Net;
 using Android.Content.PM;
 using Uri = Android.Net.Uri;
 
+[assembly: Dependency(typeof(TotalFollowers.App.Droid.Services.DeviceInfoService))]
 namespace TotalFollowers.App.Droid.Services
 {
     public class DeviceInfoService : IDeviceInfoService
