@@ -1,4 +1,5 @@
 using System.Globalization;
+using TotalFollowers.App.Droid.Services;
 using TwitterFollowers.DTO.Enums;
 using Xamarin.Forms;
 using Xunit;
@@ -38,6 +39,7 @@ namespace TwitterFollowers.Tests
 
                 run.Do("back", "tap Logout", "type alice", "tap Verify Account", "tap YES", "Followers", "pick 1", "OK");
                 run.Start();
+                Assert.Equal(new DeviceInfoService().DeviceId, new DeviceInfoService().DeviceId);
                 run.Do("tap Settings");
                 var page = run.Do("tap Show my Orders");
                 Assert.Contains("1. Order #1 | ", page);
