@@ -1,6 +1,6 @@
 /*
- * Maps an order status to the background colour of its badge in order rows: delivered is green,
- * failed is red, created is gray and any other status is blue.
+ * Maps an order status to the background colour of its badge in order rows: completed is green,
+ * failed is red, pending is gray and any other status is blue.
  */
 using System;
 using System.Globalization;
