@@ -67,9 +67,11 @@ namespace Android.Content
 
         public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {
-            var folder = Path.Combine(Environment.GetEnvironmentVariable("DEVICE_DATA") ?? "device-data", "shared_prefs");
-            return new SharedPreferences(Path.Combine(folder, name + ".json"));
+            return new SharedPreferences(Path.Combine(DataFolder, "shared_prefs", name + ".json"));
         }
+
+        /// <summary>The app's data folder on the device.</summary>
+        internal static string DataFolder => Environment.GetEnvironmentVariable("DEVICE_DATA") ?? "device-data";
 
         internal static string ManifestValue(string attribute) => (string)Manifest.Root.Attribute(AndroidNs + attribute);
 

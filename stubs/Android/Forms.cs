@@ -93,7 +93,7 @@ namespace Xamarin.Forms
         /// <summary>The app's private files, under DEVICE_DATA/files.</summary>
         class AppStorage : IIsolatedStorageFile
         {
-            static string Full(string path) => Path.Combine(Environment.GetEnvironmentVariable("DEVICE_DATA") ?? "device-data", "files", path);
+            static string Full(string path) => Path.Combine(Android.Content.Context.DataFolder, "files", path);
 
             public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
             public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
