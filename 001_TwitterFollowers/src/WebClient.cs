@@ -88,7 +88,7 @@ namespace TwitterFollowers
 
 		public Task<InfoResponse> GetInfo(Provider provider, string usernameOrId)
         {
-			return Get<InfoResponse>(string.Format("info/{0}/?usernameOrId={1}", provider, usernameOrId));
+			return Get<InfoResponse>(string.Format("info/{0}/?usernameOrId={1}", provider, Uri.EscapeDataString(usernameOrId)));
 		}
 
         public Task<ProductsListResponse> GetProducts()

@@ -1,3 +1,5 @@
+using TwitterFollowers.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace TwitterFollowers.Tests
@@ -14,6 +16,8 @@ namespace TwitterFollowers.Tests
                 var gallery = run.Do("Likes");
                 Assert.Contains("1. 12 likes, picture shown", gallery);
                 Assert.Contains("4. 78 likes, picture shown", gallery);
+                new SelectMediaViewModel().MediaSelected.Execute(new ItemTappedEventArgs(null, null));
+                Assert.Contains("== Select Media ==", run.Settle());
 
                 var page = run.Do("pick 2");
                 Assert.Contains("250 Likes", page);

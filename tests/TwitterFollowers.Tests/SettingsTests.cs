@@ -1,6 +1,7 @@
 using System.Globalization;
 using TotalFollowers.App.Droid.Services;
 using TwitterFollowers.DTO.Enums;
+using TwitterFollowers.Views;
 using Xamarin.Forms;
 using Xunit;
 
@@ -19,12 +20,16 @@ namespace TwitterFollowers.Tests
 
                 var mail = run.Do("tap Contact Us");
                 Assert.Contains("[device] open mailto:support@twitterfollowers.example?subject=Support&body=", mail);
-                Assert.Matches("UID: [0-9a-f]{32}%0AOS: Android%0AApp: com.twitterfollowers.app \\(1.0\\)", mail);
+                Assert.Matches("UID%3A [0-9a-f]{32}%0AOS%3A Android%0AApp%3A com.twitterfollowers.app %281.0%29", mail);
 
                 Assert.Contains("[device] start android.intent.action.VIEW market://details?id=com.twitterfollowers.app", run.Do("tap Rate TwitterFollowers"));
                 Assert.Contains("== My Orders ==", run.Do("tap Show my Orders"));
                 run.Do("back");
                 Assert.Contains("Enter your Instagram username", run.Do("tap Logout"));
+
+                var boundCell = new ButtonCell { BindingContext = new { Caption = "Buy more" } };
+                boundCell.SetBinding(ButtonCell.TextProperty, "Caption");
+                Assert.Equal("Buy more", ((Button)boundCell.View).Text);
             }
         }
 
@@ -59,7 +64,7 @@ namespace TwitterFollowers.Tests
                 run.Do("type alice", "tap Verify Account", "tap YES", "Followers", "pick 1", "OK", "tap Settings", "tap Show my Orders");
                 var mail = run.Do("pick 1");
                 Assert.Contains("[device] open mailto:support@twitterfollowers.example?subject=Pending Order&body=", mail);
-                Assert.Contains("Order ID: 1%0AOrder Status: Pending%0AOS: Android", mail);
+                Assert.Contains("Order ID%3A 1%0AOrder Status%3A Pending%0AOS%3A Android", mail);
             }
         }
 

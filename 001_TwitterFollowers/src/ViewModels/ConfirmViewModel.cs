@@ -126,8 +126,8 @@ namespace TwitterFollowers.ViewModels
                     // constructed.
                     settingsService.AddOrUpdateSetting(AppSetting.RememberedUsername, Username);
                     var result = await Application.Current.MainPage.DisplayActionSheet("What do you want to buy?", null, null, "Followers", "Likes");
-                    // Only the exact text "Followers" picks the order page; any other result,
-                    // including a dismissal, falls to the likes branch.
+                    // Only the exact text "Followers" picks the order page and "Likes" the media
+                    // page; a dismissal pushes nothing.
                     if (result == "Followers")
                     {
                         var page = new OrderPage();
@@ -139,7 +139,7 @@ namespace TwitterFollowers.ViewModels
                         };
                         await ((App.Current as App).NavigationPage).PushAsync(page);
                     }
-                    else
+                    else if (result == "Likes")
                     {
                         var page = new SelectMediaPage();
                         // The media view model gets no username from here.

@@ -37,10 +37,10 @@ namespace TwitterFollowers.ViewModels
             string emailBody = body.ToString();
 
             string subject = "Support";
-            // Subject and body are URI-escaped so that spaces and line breaks survive inside the
-            // mailto query.
+            // Subject and body are escaped as URI data so that spaces, line breaks and reserved
+            // characters survive inside the mailto query.
             Device.OpenUri(new
-                Uri($"mailto:{App.SupportEmail}?subject={Uri.EscapeUriString(subject)}&body={Uri.EscapeUriString(emailBody)}"));
+                Uri($"mailto:{App.SupportEmail}?subject={Uri.EscapeDataString(subject)}&body={Uri.EscapeDataString(emailBody)}"));
         });
 
         public ICommand Rate => new Command(() =>

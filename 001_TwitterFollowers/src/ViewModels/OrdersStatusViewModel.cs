@@ -165,7 +165,7 @@ namespace TwitterFollowers.ViewModels
 
 			        // Subject and body are escaped into the mailto query; for example, a
 			        // StatusName of X gives the subject "X Order".
-			        Device.OpenUri(new Uri(string.Format("mailto:{0}?subject={1}&body={2}", App.SupportEmail, Uri.EscapeUriString(subject), Uri.EscapeUriString(text))));
+			        Device.OpenUri(new Uri(string.Format("mailto:{0}?subject={1}&body={2}", App.SupportEmail, Uri.EscapeDataString(subject), Uri.EscapeDataString(text))));
 				}
 
 				// Notifies after the e-mail is launched, while the getter still reports null.

@@ -26,7 +26,7 @@ namespace TwitterFollowers.ViewModels
                 {
                     // The command parameter is the tapped item, expected to be a MediaResponse.
                     var media = args as MediaResponse;
-                    if (args != null)
+                    if (media != null)
                     {
                         // Uses the navigation page that App exposes for the push.
                         var navigation = (Xamarin.Forms.Application.Current as App).NavigationPage;

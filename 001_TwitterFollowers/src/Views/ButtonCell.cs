@@ -1,6 +1,7 @@
 /*
  * A list cell whose whole view is one styled Button. Tapping the button runs the bindable Command
- * with a null parameter. The Text setter copies the caption onto the button, and OnPropertyChanged
+ * with a null parameter. TextProperty's change callback copies the caption onto the button, whether
+ * it is set or bound, and OnPropertyChanged
  * mirrors the cell's IsEnabled state onto it.
  */
 using System;
@@ -16,14 +17,13 @@ namespace TwitterFollowers.Views
         /// it backs.
         /// </summary>
         public static readonly BindableProperty CommandProperty = BindableProperty.Create<ButtonCell, ICommand>(x => x.Command, null, BindingMode.OneWay, null, null, null, null, null);
-        public static readonly BindableProperty TextProperty = BindableProperty.Create<ButtonCell, string>(x => x.Text, null, BindingMode.OneWay, null, null, null, null, null);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create<ButtonCell, string>(x => x.Text, null, BindingMode.OneWay, null, (cell, oldValue, newValue) => ((ButtonCell)cell).button.Text = newValue, null, null, null);
 
         public ButtonCell()
         {
             IsEnabled = true;
 
-            // Text is still null at this point, so the button has no caption until the Text setter
-            // runs.
+            // Text is still null at this point, so the button has no caption until Text is set.
             button = new Button()
             {
                 Text = Text,
@@ -62,9 +62,9 @@ namespace TwitterFollowers.Views
             {
                 if (string.Equals(this.Text, value, StringComparison.Ordinal)) return;
                 this.SetValue(TextProperty, value);
-                // The button has no binding of its own, so the caption is pushed here by hand; a
-                // value that compares equal by ordinal comparison returns early and leaves the
-                // caption unchanged.
+                // The button has no binding of its own, so the caption is pushed here by hand, as
+                // TextProperty's change callback also does for a bound value; a value that compares
+                // equal by ordinal comparison returns early and leaves the caption unchanged.
                 button.Text = value;
                 this.OnPropertyChanged();
             }
