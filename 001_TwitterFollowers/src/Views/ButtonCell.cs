@@ -1,8 +1,7 @@
 /*
  * A list cell whose whole view is one styled Button. Tapping the button runs the bindable Command
  * with a null parameter. TextProperty's change callback copies the caption onto the button, whether
- * it is set or bound, and OnPropertyChanged
- * mirrors the cell's IsEnabled state onto it.
+ * it is set or bound, and OnPropertyChanged mirrors the cell's IsEnabled state onto it.
  */
 using System;
 using System.Windows.Input;
