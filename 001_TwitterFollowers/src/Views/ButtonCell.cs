@@ -60,11 +60,10 @@ namespace TwitterFollowers.Views
             set
             {
                 if (string.Equals(this.Text, value, StringComparison.Ordinal)) return;
+                // The button has no binding of its own: TextProperty's change callback pushes the
+                // caption onto it. A value that compares equal by ordinal comparison returns early
+                // and leaves the caption unchanged.
                 this.SetValue(TextProperty, value);
-                // The button has no binding of its own, so the caption is pushed here by hand, as
-                // TextProperty's change callback also does for a bound value; a value that compares
-                // equal by ordinal comparison returns early and leaves the caption unchanged.
-                button.Text = value;
                 this.OnPropertyChanged();
             }
         }
