@@ -21,142 +21,138 @@ namespace TwitterFollowers.Pages
 		/// Kept as a field so OnAppearing can call ForceLayout on the root grid after its
 		/// navigation check.
 		/// </summary>
-		private Xamarin.Forms.Grid mainGrid;
+		private Grid mainGrid;
 		public ConfirmPage()
 		{
 			// OnPlatform takes the iOS, Android and Windows Phone values in that order, so this is
 			// 0.7, 0.75 or 1. On Android the round picture becomes 180 × 0.75 = 135 units wide,
 			// and the question font 34 × 0.75 = 25.5.
-			double detailsSize = Xamarin.Forms.Device.OnPlatform<double>(0.7, 0.75, 1);
+			double scale = Device.OnPlatform<double>(0.7, 0.75, 1);
 			// Binds the page's own IsBusy to the view model's IsBusy, so the platform busy
 			// indicator follows the same flag that disables both buttons below.
-			this.SetBinding(Xamarin.Forms.Page.IsBusyProperty, new Xamarin.Forms.Binding("IsBusy", Xamarin.Forms.BindingMode.Default, null, null, null, null));
+			this.SetBinding(Page.IsBusyProperty, new Binding("IsBusy"));
 			// AspectFill fills the image's whole area and crops whatever does not fit the aspect
 			// ratio.
-			Xamarin.Forms.Image image = new Xamarin.Forms.Image
+			Image topImage = new Image
 			{
-				Source = Xamarin.Forms.ImageSource.FromFile(Xamarin.Forms.Device.OnPlatform<string>("TopImage.jpg", "TopImage", "Assets/TopImage.jpg")),
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
-				VerticalOptions = Xamarin.Forms.LayoutOptions.StartAndExpand,
-				Aspect = Xamarin.Forms.Aspect.AspectFill
+				Source = ImageSource.FromFile(Device.OnPlatform<string>("TopImage.jpg", "TopImage", "Assets/TopImage.jpg")),
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.StartAndExpand,
+				Aspect = Aspect.AspectFill
 			};
-			Xamarin.Forms.BindableObject imageElement = image;
-			imageElement.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 2);
-			Xamarin.Forms.StackLayout stackLayout = new Xamarin.Forms.StackLayout
+			topImage.SetValue(Grid.RowSpanProperty, 2);
+			StackLayout detailsStack = new StackLayout
 			{
-				Padding = new Xamarin.Forms.Thickness(30.0 * detailsSize, 0.0)
+				Padding = new Thickness(30.0 * scale, 0.0)
 			};
-			Xamarin.Forms.BindableObject detailsElement = stackLayout;
-			detailsElement.SetValue(Xamarin.Forms.Grid.RowProperty, 1);
-			TwitterFollowers.Views.CircleImage circleImage = new TwitterFollowers.Views.CircleImage
+			detailsStack.SetValue(Grid.RowProperty, 1);
+			CircleImage circleImage = new CircleImage
 			{
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.Center,
-				VerticalOptions = Xamarin.Forms.LayoutOptions.Center,
-				WidthRequest = 180.0 * detailsSize,
-				HeightRequest = 180.0 * detailsSize
+				HorizontalOptions = LayoutOptions.Center,
+				VerticalOptions = LayoutOptions.Center,
+				WidthRequest = 180.0 * scale,
+				HeightRequest = 180.0 * scale
 			};
 			// The picture source follows ProfilePicUrl on the binding context and updates when
 			// that property changes.
-			Xamarin.Forms.BindingBase profilePicBinding = new Xamarin.Forms.Binding("ProfilePicUrl", Xamarin.Forms.BindingMode.Default, null, null, null, null);
-			circleImage.SetBinding(TwitterFollowers.Views.CircleImage.SourceProperty, profilePicBinding);
-			Xamarin.Forms.Label label = new Xamarin.Forms.Label
+			circleImage.SetBinding(CircleImage.SourceProperty, new Binding("ProfilePicUrl"));
+			Label questionLabel = new Label
 			{
 				Text = "Is this you?",
-				TextColor = Xamarin.Forms.Color.Black,
-				FontSize = 34.0 * detailsSize,
-				VerticalOptions = Xamarin.Forms.LayoutOptions.Start,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+				TextColor = Color.Black,
+				FontSize = 34.0 * scale,
+				VerticalOptions = LayoutOptions.Start,
+				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
-			Xamarin.Forms.BindableObject questionElement = label;
-			questionElement.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
-			Xamarin.Forms.Label label2 = new Xamarin.Forms.Label
+			questionLabel.SetValue(Grid.RowProperty, 2);
+			Label usernameLabel = new Label
 			{
-				TextColor = Xamarin.Forms.Color.FromHex("#2daae2"),
-				FontSize = 28.0 * detailsSize,
-				FontAttributes = Xamarin.Forms.FontAttributes.Bold,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+				TextColor = Color.FromHex("#2daae2"),
+				FontSize = 28.0 * scale,
+				FontAttributes = FontAttributes.Bold,
+				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
 			// The last argument is a string format, so a Username of "jack" is shown as "@jack".
-			label2.SetBinding(Xamarin.Forms.Label.TextProperty, "Username", Xamarin.Forms.BindingMode.Default, null, "@{0}");
-			Xamarin.Forms.StackLayout stackLayout2 = new Xamarin.Forms.StackLayout
+			usernameLabel.SetBinding(Label.TextProperty, "Username", BindingMode.Default, null, "@{0}");
+			StackLayout countsRow = new StackLayout
 			{
-				Orientation = Xamarin.Forms.StackOrientation.Horizontal,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand,
-				Spacing = 20.0 * detailsSize,
-				Padding = new Xamarin.Forms.Thickness(5.0 * detailsSize, 7.0 * detailsSize)
+				Orientation = StackOrientation.Horizontal,
+				HorizontalOptions = LayoutOptions.CenterAndExpand,
+				Spacing = 20.0 * scale,
+				Padding = new Thickness(5.0 * scale, 7.0 * scale)
 			};
-			Xamarin.Forms.Label postsLabel = new Xamarin.Forms.Label
+			Label postsLabel = new Label
 			{
-				TextColor = Xamarin.Forms.Color.White,
-				FontSize = 20.0 * detailsSize,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+				TextColor = Color.White,
+				FontSize = 20.0 * scale,
+				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
 			// The value passes through BigNumberConverter before display. The three count boxes
 			// differ only in caption and bound property: Posts, Followers, Following.
-			postsLabel.SetBinding(Xamarin.Forms.Label.TextProperty, "Posts", Xamarin.Forms.BindingMode.Default, new BigNumberConverter(), null);
+			postsLabel.SetBinding(Label.TextProperty, "Posts", BindingMode.Default, new BigNumberConverter());
 			// A fixed bold caption sits above the bound value inside a teal box, with padding
 			// scaled like everything else.
-			Xamarin.Forms.StackLayout stackLayout3 = new Xamarin.Forms.StackLayout
+			StackLayout postsBox = new StackLayout
 			{
-				BackgroundColor = Xamarin.Forms.Color.FromHex("#00877A"),
-				Padding = 10.0 * detailsSize,
+				BackgroundColor = Color.FromHex("#00877A"),
+				Padding = 10.0 * scale,
 				Children = 
 				{
-				new Xamarin.Forms.Label
+				new Label
 				{
-					TextColor = Xamarin.Forms.Color.White,
+					TextColor = Color.White,
 					Text = "POSTS",
-					FontSize = (double)Xamarin.Forms.Device.OnPlatform<int>(16, 18, 18) * detailsSize,
-					FontAttributes = Xamarin.Forms.FontAttributes.Bold,
-					HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+					FontSize = Device.OnPlatform<int>(16, 18, 18) * scale,
+					FontAttributes = FontAttributes.Bold,
+					HorizontalOptions = LayoutOptions.CenterAndExpand
 				},
 				postsLabel
 				}
 			};
-			Xamarin.Forms.Label followersLabel = new Xamarin.Forms.Label
+			Label followersLabel = new Label
 			{
-				TextColor = Xamarin.Forms.Color.White,
-				FontSize = 20.0 * detailsSize,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+				TextColor = Color.White,
+				FontSize = 20.0 * scale,
+				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
-			followersLabel.SetBinding(Xamarin.Forms.Label.TextProperty, "Followers", Xamarin.Forms.BindingMode.Default, new BigNumberConverter(), null);
-			Xamarin.Forms.StackLayout stackLayout4 = new Xamarin.Forms.StackLayout
+			followersLabel.SetBinding(Label.TextProperty, "Followers", BindingMode.Default, new BigNumberConverter());
+			StackLayout followersBox = new StackLayout
 			{
-				BackgroundColor = Xamarin.Forms.Color.FromHex("#00877A"),
-				Padding = 10.0 * detailsSize,
+				BackgroundColor = Color.FromHex("#00877A"),
+				Padding = 10.0 * scale,
 				Children = 
 				{
-				new Xamarin.Forms.Label
+				new Label
 				{
-					TextColor = Xamarin.Forms.Color.White,
+					TextColor = Color.White,
 					Text = "FOLLOWERS",
-					FontSize = (double)Xamarin.Forms.Device.OnPlatform<int>(16, 18, 18) * detailsSize,
-					FontAttributes = Xamarin.Forms.FontAttributes.Bold,
-					HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+					FontSize = Device.OnPlatform<int>(16, 18, 18) * scale,
+					FontAttributes = FontAttributes.Bold,
+					HorizontalOptions = LayoutOptions.CenterAndExpand
 				},
 				followersLabel
 				}
 			};
-			Xamarin.Forms.Label followingLabel = new Xamarin.Forms.Label
+			Label followingLabel = new Label
 			{
-				TextColor = Xamarin.Forms.Color.White,
-				FontSize = 20.0 * detailsSize,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+				TextColor = Color.White,
+				FontSize = 20.0 * scale,
+				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
-			followingLabel.SetBinding(Xamarin.Forms.Label.TextProperty, "Following", Xamarin.Forms.BindingMode.Default, new BigNumberConverter(), null);
-			Xamarin.Forms.StackLayout stackLayout5 = new Xamarin.Forms.StackLayout
+			followingLabel.SetBinding(Label.TextProperty, "Following", BindingMode.Default, new BigNumberConverter());
+			StackLayout followingBox = new StackLayout
 			{
-				BackgroundColor = Xamarin.Forms.Color.FromHex("#00877A"),
-				Padding = 10.0 * detailsSize,
+				BackgroundColor = Color.FromHex("#00877A"),
+				Padding = 10.0 * scale,
 				Children = 
 				{
-				new Xamarin.Forms.Label
+				new Label
 				{
-					TextColor = Xamarin.Forms.Color.White,
+					TextColor = Color.White,
 					Text = "FOLLOWING",
-					FontSize = (double)Xamarin.Forms.Device.OnPlatform<int>(16, 18, 18) * detailsSize,
-					FontAttributes = Xamarin.Forms.FontAttributes.Bold,
-					HorizontalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand
+					FontSize = Device.OnPlatform<int>(16, 18, 18) * scale,
+					FontAttributes = FontAttributes.Bold,
+					HorizontalOptions = LayoutOptions.CenterAndExpand
 				},
 				followingLabel
 				}
@@ -167,7 +163,7 @@ namespace TwitterFollowers.Pages
 				BackgroundColor = Color.FromHex("#009587"),
 				BorderColor = Color.FromHex("#009587"),
 				BorderRadius = 10,
-				FontSize = (double)Device.OnPlatform<int>(32, 36, 36) * detailsSize,
+				FontSize = Device.OnPlatform<int>(32, 36, 36) * scale,
 				FontAttributes = FontAttributes.Bold,
 				TextColor = Color.White,
 				HorizontalOptions = LayoutOptions.FillAndExpand
@@ -177,28 +173,28 @@ namespace TwitterFollowers.Pages
 			yesButton.SetBinding(Button.CommandProperty, "Confirm");
 			// InverseBooleanConverter flips IsBusy, so the button is enabled only while IsBusy is
 			// false. The NO button gets the same binding.
-			yesButton.SetBinding(IsEnabledProperty, "IsBusy", BindingMode.Default, new InverseBooleanConverter(), null);
+			yesButton.SetBinding(IsEnabledProperty, "IsBusy", BindingMode.Default, new InverseBooleanConverter());
 			Button noButton = new Button
 			{
 				Text = "NO",
 				BackgroundColor = Color.FromHex("#e22d7e"),
 				BorderColor = Color.FromHex("#e22d7e"),
 				BorderRadius = 10,
-				FontSize = (double)Device.OnPlatform<int>(32, 36, 36) * detailsSize,
+				FontSize = Device.OnPlatform<int>(32, 36, 36) * scale,
 				FontAttributes = FontAttributes.Bold,
 				TextColor = Color.White,
 				HorizontalOptions = LayoutOptions.FillAndExpand
 			};
 			noButton.SetBinding(Button.CommandProperty, "Logout");
-			noButton.SetBinding(IsEnabledProperty, "IsBusy", BindingMode.Default, new InverseBooleanConverter(), null);
+			noButton.SetBinding(IsEnabledProperty, "IsBusy", BindingMode.Default, new InverseBooleanConverter());
 			// noButton is added first, so in this horizontal row NO sits on the left and YES on
 			// the right. Both fill and expand, so they share the width.
-			Xamarin.Forms.StackLayout stackLayout6 = new Xamarin.Forms.StackLayout
+			StackLayout buttonsRow = new StackLayout
 			{
-				Orientation = Xamarin.Forms.StackOrientation.Horizontal,
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
-				Spacing = 50.0 * detailsSize,
-				Padding = new Xamarin.Forms.Thickness(15.0 * detailsSize, 5.0 * detailsSize),
+				Orientation = StackOrientation.Horizontal,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				Spacing = 50.0 * scale,
+				Padding = new Thickness(15.0 * scale, 5.0 * scale),
 				Children = 
 				{
 				noButton,
@@ -207,55 +203,51 @@ namespace TwitterFollowers.Pages
 			};
 			// Details column order from top to bottom: picture, padded question, handle, counts
 			// row, buttons.
-			stackLayout.Children.Add(circleImage);
+			detailsStack.Children.Add(circleImage);
 			// The ContentView wraps the question label to give it scaled padding on three sides
 			// and none at the bottom.
-			stackLayout.Children.Add(new ContentView
+			detailsStack.Children.Add(new ContentView
 			{
-				Padding = new Thickness(10.0 * detailsSize, 10.0 * detailsSize, 10.0 * detailsSize, 0.0),
-				Content = label
+				Padding = new Thickness(10.0 * scale, 10.0 * scale, 10.0 * scale, 0.0),
+				Content = questionLabel
 			});
-			stackLayout.Children.Add(label2);
-			stackLayout2.Children.Add(stackLayout3);
-			stackLayout2.Children.Add(stackLayout4);
-			stackLayout2.Children.Add(stackLayout5);
-			stackLayout.Children.Add(stackLayout2);
-			stackLayout.Children.Add(stackLayout6);
-			this.mainGrid = new Xamarin.Forms.Grid
+			detailsStack.Children.Add(usernameLabel);
+			countsRow.Children.Add(postsBox);
+			countsRow.Children.Add(followersBox);
+			countsRow.Children.Add(followingBox);
+			detailsStack.Children.Add(countsRow);
+			detailsStack.Children.Add(buttonsRow);
+			this.mainGrid = new Grid
 			{
-				HorizontalOptions = Xamarin.Forms.LayoutOptions.Fill,
-				VerticalOptions = Xamarin.Forms.LayoutOptions.Fill
+				HorizontalOptions = LayoutOptions.Fill,
+				VerticalOptions = LayoutOptions.Fill
 			};
 			// Star heights of 1, 1 and 2 split the grid's height into a quarter, a quarter and a
 			// half.
-			this.mainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition
+			this.mainGrid.RowDefinitions.Add(new RowDefinition
 			{
-				Height = new Xamarin.Forms.GridLength(1.0, Xamarin.Forms.GridUnitType.Star)
+				Height = new GridLength(1.0, GridUnitType.Star)
 			});
-			this.mainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition
+			this.mainGrid.RowDefinitions.Add(new RowDefinition
 			{
-				Height = new Xamarin.Forms.GridLength(1.0, Xamarin.Forms.GridUnitType.Star)
+				Height = new GridLength(1.0, GridUnitType.Star)
 			});
-			this.mainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition
+			this.mainGrid.RowDefinitions.Add(new RowDefinition
 			{
-				Height = new Xamarin.Forms.GridLength(2.0, Xamarin.Forms.GridUnitType.Star)
+				Height = new GridLength(2.0, GridUnitType.Star)
 			});
 			// Row and span are attached properties that the grid reads when the child is added.
 			// The image starts at row 0 and spans two rows, so it covers the top half.
-			Xamarin.Forms.BindableObject gridImage = image;
-			gridImage.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
-			gridImage.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 2);
+			topImage.SetValue(Grid.RowProperty, 0);
+			topImage.SetValue(Grid.RowSpanProperty, 2);
 			// The details column starts in the second row, so its upper part overlaps the lower
 			// half of the header image. It is added after the image, so it is drawn on top of it.
-			Xamarin.Forms.BindableObject gridDetails = stackLayout;
-			gridDetails.SetValue(Xamarin.Forms.Grid.RowProperty, 1);
-			gridDetails.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
-			this.mainGrid.Children.Add(image);
-			this.mainGrid.Children.Add(stackLayout);
-			base.Content = this.mainGrid;
-			image.SizeChanged += delegate(object s, EventArgs e)
-			{
-			};
+			detailsStack.SetValue(Grid.RowProperty, 1);
+			detailsStack.SetValue(Grid.RowSpanProperty, 3);
+			this.mainGrid.Children.Add(topImage);
+			this.mainGrid.Children.Add(detailsStack);
+			Content = this.mainGrid;
+			topImage.SizeChanged += (s, e) => { };
 			this.Title = "Confirmation";
 		}
 		/// <summary>
@@ -271,7 +263,7 @@ namespace TwitterFollowers.Pages
 			{
 				// Pushes a new LoginPage onto the app's NavigationPage. base.OnAppearing is never
 				// called on this path.
-				await (Xamarin.Forms.Application.Current as App).NavigationPage.PushAsync(new LoginPage());
+				await (Application.Current as App).NavigationPage.PushAsync(new LoginPage());
 			}
 			else
 			{

@@ -28,7 +28,7 @@ namespace TwitterFollowers.Pages
             // Scale factor for the sizes below, chosen per platform in iOS, Android, Windows Phone
             // order; e.g. the logo is 180 × 0.75 = 135 units wide on Android and 180 on Windows
             // Phone.
-            var imageHeight = Device.OnPlatform(0.7, 0.75, 1.0);
+            var scale = Device.OnPlatform(0.7, 0.75, 1.0);
             // The view model must be set before the bindings below, which all resolve against it
             // by property name.
             BindingContext = new LoginViewModel();
@@ -47,7 +47,7 @@ namespace TwitterFollowers.Pages
             topImage.SetValue(Grid.RowSpanProperty, 4);
             mainStack = new StackLayout
             {
-                Padding = new Thickness(30 * imageHeight, 0)
+                Padding = new Thickness(30 * scale, 0)
             };
             mainStack.SetValue(Grid.RowProperty, 1);
 
@@ -56,8 +56,8 @@ namespace TwitterFollowers.Pages
                 Source = ImageSource.FromFile(Device.OnPlatform("CircleTwitter.png", "CircleTwitter", "Assets/CircleTwitter.png")),
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center,
-                WidthRequest = 180 * imageHeight,
-                HeightRequest = 180 * imageHeight
+                WidthRequest = 180 * scale,
+                HeightRequest = 180 * scale
             };
             mainStack.Children.Add(igLogo);
 
@@ -72,7 +72,7 @@ namespace TwitterFollowers.Pages
             {
                 Text = "Instagram",
                 FontAttributes = FontAttributes.Bold,
-                FontSize = 26 * imageHeight,
+                FontSize = 26 * scale,
             });
 
             enterAccount.Spans.Add(new Span
@@ -83,7 +83,7 @@ namespace TwitterFollowers.Pages
             {
                 FormattedText = enterAccount,
                 TextColor = Color.Black,
-                FontSize = 26 * imageHeight,
+                FontSize = 26 * scale,
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
@@ -99,7 +99,7 @@ namespace TwitterFollowers.Pages
                 BackgroundColor = Color.FromHex("#009587"),
                 BorderColor = Color.FromHex("#009587"),
                 BorderRadius = 10,
-                FontSize = 26 * imageHeight,
+                FontSize = 26 * scale,
                 FontAttributes = FontAttributes.Bold,
                 TextColor = Color.White,
             };
@@ -110,7 +110,7 @@ namespace TwitterFollowers.Pages
 
             mainStack.Children.Add(new ContentView
             {
-                Padding = new Thickness(10 * imageHeight, 15 * imageHeight, 10 * imageHeight, 5 * imageHeight),
+                Padding = new Thickness(10 * scale, 15 * scale, 10 * scale, 5 * scale),
                 Content = accountLabel
             });
             mainStack.Children.Add(accountEntry);
