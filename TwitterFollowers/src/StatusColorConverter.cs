@@ -11,7 +11,7 @@ namespace TwitterFollowers
 {
 	public class StatusColorConverter : IValueConverter
 	{
-		public object Convert(object value, System.Type targetType, object parameter, CultureInfo culture)
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			try
 			{
@@ -40,7 +40,7 @@ namespace TwitterFollowers
 			return Color.Blue;
 		}
 
-		public object ConvertBack(object value, System.Type targetType, object parameter, CultureInfo culture)
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			throw new NotSupportedException();
 		}

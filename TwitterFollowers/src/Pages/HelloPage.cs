@@ -5,6 +5,7 @@
  * and shows an error label and a retry button, which runs the same load again.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TwitterFollowers.DTO.Responses;
@@ -71,7 +72,7 @@ namespace TwitterFollowers.Pages
                 App.GPK = resp.GPK;
                 // App.Alerts is always set to a list, possibly empty, even when the reply carries
                 // no alerts.
-                App.Alerts = new System.Collections.Generic.List<AlertResponse>();
+                App.Alerts = new List<AlertResponse>();
                 if (resp.Alerts != null)
                 {
                     App.Alerts = resp.Alerts.ToList();

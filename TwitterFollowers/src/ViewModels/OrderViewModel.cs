@@ -268,7 +268,7 @@ namespace TwitterFollowers.ViewModels
                 var apiProducts = await client.GetProducts(Provider);
                 // The server's product list is handed to the billing service, and the
                 // ProductResponse items it returns are what the screen shows.
-                var iapProduts = await iapService.GetProducts(apiProducts.Products);
+                var iapProducts = await iapService.GetProducts(apiProducts.Products);
 
 
                 if (this.Products == null)
@@ -278,7 +278,7 @@ namespace TwitterFollowers.ViewModels
                 // the previous contents in place.
                 this.Products.Clear();
 
-                foreach (var product in iapProduts)
+                foreach (var product in iapProducts)
                 {
                     this.Products.Add(product);
                 }

@@ -29,7 +29,7 @@ namespace TwitterFollowers.ViewModels
                     if (media != null)
                     {
                         // Uses the navigation page that App exposes for the push.
-                        var navigation = (Xamarin.Forms.Application.Current as App).NavigationPage;
+                        var navigation = (Application.Current as App).NavigationPage;
 
                         var orderPage = new OrderPage();
                         orderPage.BindingContext =

@@ -15,8 +15,8 @@ namespace TwitterFollowers.Views
         /// Both properties bind one-way and default to null, and each lambda names the CLR property
         /// it backs.
         /// </summary>
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create<ButtonCell, ICommand>(x => x.Command, null, BindingMode.OneWay, null, null, null, null, null);
-        public static readonly BindableProperty TextProperty = BindableProperty.Create<ButtonCell, string>(x => x.Text, null, BindingMode.OneWay, null, (cell, oldValue, newValue) => ((ButtonCell)cell).button.Text = newValue, null, null, null);
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create<ButtonCell, ICommand>(x => x.Command, null, BindingMode.OneWay);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create<ButtonCell, string>(x => x.Text, null, BindingMode.OneWay, propertyChanged: (cell, oldValue, newValue) => ((ButtonCell)cell).button.Text = newValue);
 
         public ButtonCell()
         {

@@ -89,7 +89,7 @@ namespace TwitterFollowers.Shared.Views
             // Outer padding is 5 on iOS and Android and 10 on Windows Phone.
             View = new ContentView {
                 Content = viewGrid,
-                Padding = (double)Device.OnPlatform<int>(5, 5, 10)
+                Padding = Device.OnPlatform<int>(5, 5, 10)
             };
 		}
 
