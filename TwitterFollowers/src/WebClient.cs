@@ -23,7 +23,7 @@ namespace TwitterFollowers
 	{
         readonly string SERVICE_URL = Environment.GetEnvironmentVariable("SERVICE_URL") ?? "https://api-backend.example/";
 
-		HttpClient webClient = new HttpClient();
+		HttpClient webClient;
         OS OS;
         IDeviceInfoService deviceInfo;
 
